@@ -23,6 +23,14 @@ public class JobTests
 
         Assert.Equal("Mould_Rose", Game.Level());
         Assert.Equal("40", Game.Text("Canvas/Coin/Text"));
+
+        // Every level saved: the count + 1 is past the last, which wraps to the first.
+        Game.SaveProduct("Rose", false);
+        Game.SaveProduct("Ocean", false);
+        Game.SaveProduct("Orange", false);
+        Game.Start();
+        Game.Run("tap Canvas/Play");
+        Assert.Equal("Mould_Lemon", Game.Level());
     }
 
     [Fact]
@@ -85,20 +93,23 @@ public class JobTests
     public void Options_SwitchesAreSavedReadBackAndObeyed()
     {
         Game.Start();
-        Game.Run("tap Canvas/Play", "tap Canvas/Option", "tap Canvas/Panel_Option/Frame/Sound/Btn",
-            "tap Canvas/Panel_Option/Frame/Vibration/Btn", "tap Canvas/Color/Top/yellow");
+        Game.Run("tap Canvas/Play", "tap Canvas/Option", "tap Canvas/Panel_Option/Frame/Vibration/Btn",
+            "tap Canvas/Panel_Option/Frame/Sound/Btn", "tap Canvas/Color/Top/yellow");
         G_SoundManager._Inst.Vibrate();
-
         Assert.DoesNotContain("sound Bo", Game.m_listLog);
         Assert.DoesNotContain("vibrate", Game.m_listLog);
-        Assert.Equal("关", Game.Text("Canvas/Panel_Option/Frame/Sound/Btn/Text"));
 
         Game.Start();
         Game.Run("tap Canvas/Play");
+        Assert.Equal("关", Game.Text("Canvas/Panel_Option/Frame/Sound/Btn/Text"));
         Assert.Equal("关", Game.Text("Canvas/Panel_Option/Frame/Vibration/Btn/Text"));
-        Game.Run("tap Canvas/Panel_Option/Frame/Sound/Btn", "tap Canvas/Color/Top/yellow");
-        Assert.Contains("sound Bo", Game.m_listLog);
-        Assert.True(Zalnonix_SaveManager.LoadConfig().bSound);
+        Game.Run("tap Canvas/Panel_Option/Frame/Vibration/Btn", "tap Canvas/Color/Top/yellow");
+        G_SoundManager._Inst.Vibrate();
+        Assert.Equal("开", Game.Text("Canvas/Panel_Option/Frame/Vibration/Btn/Text"));
+        Assert.DoesNotContain("sound Bo", Game.m_listLog);
+        Assert.Contains("vibrate", Game.m_listLog);
+        Assert.False(Zalnonix_SaveManager.LoadConfig().bSound);
+        Assert.True(Zalnonix_SaveManager.LoadConfig().bVibration);
     }
 
     [Fact]
