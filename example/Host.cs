@@ -21,7 +21,15 @@ public static class Host
         string strLine;
         while (!Engine.bQuit && (strLine = Console.ReadLine()) != null)
         {
-            Command(strLine);
+            // As in Unity, an exception is told and the game goes on.
+            try
+            {
+                Command(strLine);
+            }
+            catch (Exception e)
+            {
+                Engine.OnLog("error: " + e.Message);
+            }
         }
     }
 
@@ -312,13 +320,17 @@ public static class Host
     }
 
     /// <summary>
-    /// Each level's mould: a lower layer of two regions in the level's first two colours, a top
+    /// Each level's mould, once: a lower layer of two regions in the level's first two colours, a top
     /// layer in its mini colour, and one tool. Every region is one unit high.
     /// </summary>
     static void RegisterMoulds()
     {
         foreach (LevelBean bean in LevelManager._Inst.m_listLevel)
         {
+            if (Resources.Load<GameObject>("Model/Mould/" + bean.strName))
+            {
+                continue;
+            }
             Transform tf = Engine.Prefab("Model/Mould/" + bean.strName, typeof(Main_MouldController), typeof(Rigidbody), typeof(MeshCollider)).transform;
             Make(tf, "Mould/Mesh", typeof(MeshRenderer)).GetComponent<MeshRenderer>().bounds.size = Vector3.one;
             AddLayer(tf, "Left", bean.listColor[0], "Right", bean.listColor[1]);
