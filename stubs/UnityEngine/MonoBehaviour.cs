@@ -10,13 +10,10 @@ namespace UnityEngine
         internal bool m_bAwoken;
         internal bool m_bStarted;
 
-        internal void Call(string methodName, params object[] args)
+        internal object Call(string methodName, params object[] args)
         {
             MethodInfo mi = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (mi != null)
-            {
-                mi.Invoke(this, mi.GetParameters().Length == 0 ? null : args);
-            }
+            return mi == null ? null : mi.Invoke(this, mi.GetParameters().Length == 0 ? null : args);
         }
 
         public void Invoke(string methodName, float time)
@@ -29,8 +26,7 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(string methodName)
         {
-            MethodInfo mi = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            IEnumerator e = mi.Invoke(this, null) as IEnumerator;
+            IEnumerator e = Call(methodName) as IEnumerator;
             if (e != null && e.MoveNext())
             {
                 Engine.m_listCoroutine.Add(e);
