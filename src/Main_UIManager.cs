@@ -1,5 +1,5 @@
 using FenvaDex.Union;
-using System.Threading;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -85,11 +85,11 @@ public class Main_UIManager : MonoBehaviour {
         Main_GameManager._inst.ShowScore();
     }
 
-    private void DoRewardAdShow()
+    private IEnumerator DoRewardAdShow()
     {
-        // Checks up to retryCount times, half a second apart, whether the reward video has loaded.
-        // The ad is shown after the loop whether or not it loaded. With the value 6 set below, the
-        // wait is at most 6 × 500 ms = 3 s.
+        // Checks up to retryCount times, half a second apart, whether the reward video has loaded;
+        // frames go on meanwhile. The ad is shown after the loop whether or not it loaded. With the
+        // value 6 set below, the wait is at most 6 × 500 ms = 3 s.
         while (Main_GameManager._inst.retryCount > 0)
         {
             Main_GameManager._inst.retryCount--;
@@ -99,7 +99,7 @@ public class Main_UIManager : MonoBehaviour {
                 break;
             }
             // 激励视频尚未加载，过半秒钟后再检测。
-            Thread.Sleep(500);
+            yield return new WaitForSeconds(0.5f);
         }
         Pangolin._inst.ShowExpressRewardAd();
         Pangolin._inst.LoadExpressRewardAd();    // ad show之后必须重新load
@@ -109,7 +109,7 @@ public class Main_UIManager : MonoBehaviour {
     }
     public void OnNextWithAd()
     {
-        DoRewardAdShow();
+        StartCoroutine("DoRewardAdShow");
 
         GameObject.Find("Canvas").transform.Find("LvBtns").gameObject.SetActive(false);
         // The ad reward is three times the normal one. Division comes first, so praise 95 gives 95
@@ -144,7 +144,7 @@ public class Main_UIManager : MonoBehaviour {
     }
     public void OnPass()
     {
-        DoRewardAdShow();
+        StartCoroutine("DoRewardAdShow");
 
         // Marks the current level as passed under its name plus ".lv", then reloads the scene so
         // Start runs again.

@@ -39,9 +39,8 @@ public class Zalnonix_SaveManager : MonoBehaviour
         string strPath = Application.persistentDataPath + "/" + strFileName;
         if (File.Exists(strPath))
         {
-            StreamReader sr = new StreamReader(strPath);
+            using StreamReader sr = new StreamReader(strPath);
             Zalnonix_Product data = JsonMapper.ToObject<Zalnonix_Product>(sr.ReadToEnd());
-            sr.Close();
             return data;
         }
         else
@@ -59,9 +58,8 @@ public class Zalnonix_SaveManager : MonoBehaviour
         string strPath = Application.persistentDataPath + "/" + "Player";
         if (File.Exists(strPath))
         {
-            StreamReader sr = new StreamReader(strPath);
+            using StreamReader sr = new StreamReader(strPath);
             Zalnonix_Player data = JsonMapper.ToObject<Zalnonix_Player>(sr.ReadToEnd());
-            sr.Close();
             return data;
         }
         else
@@ -125,9 +123,8 @@ public class Zalnonix_SaveManager : MonoBehaviour
         string strPath = Application.persistentDataPath + "/" + "config";
         if (File.Exists(strPath))
         {
-            StreamReader sr = new StreamReader(strPath);
+            using StreamReader sr = new StreamReader(strPath);
             Zalnonix_Config data = JsonMapper.ToObject<Zalnonix_Config>(sr.ReadToEnd());
-            sr.Close();
             return data;
         }
         else

@@ -1,5 +1,5 @@
-// Stand-in for the reward-ad service, not rebuilt: one ad is loaded at a time, and showing it is
-// only told.
+// Stand-in for the reward-ad service, not rebuilt: one ad is loaded at a time, a second after it is
+// asked for, and showing it is only told.
 using UnityEngine;
 
 public class Pangolin : MonoBehaviour
@@ -18,7 +18,15 @@ public class Pangolin : MonoBehaviour
         return m_bLoaded;
     }
 
+    /// <summary>
+    /// The ad is ready a second later, on the main thread.
+    /// </summary>
     public void LoadExpressRewardAd()
+    {
+        Invoke("OnAdLoaded", 1.0f);
+    }
+
+    void OnAdLoaded()
     {
         m_bLoaded = true;
     }

@@ -62,10 +62,25 @@ public class JobTests
     }
 
     [Fact]
+    public void NextWithAd_WaitsForAnAdStillLoadingWhileTheGameRuns()
+    {
+        Game.Start();
+        Game.Run("tap Canvas/Play");
+        Game.PlayToDone();
+        // Another ad was just shown, so the next one is still loading.
+        Pangolin._inst.ShowExpressRewardAd();
+        Pangolin._inst.LoadExpressRewardAd();
+        Game.Run("tap Canvas/LvBtns/NextWithAd", "wait 1.5");
+
+        Assert.Equal(2, Game.m_listLog.FindAll(s => s == "ad shown").Count);
+    }
+
+    [Fact]
     public void Pass_ShowsTheAdSavesTheLevelAsPassedAndOpensTheNext()
     {
         Game.Start();
-        Game.Run("tap Canvas/Play", "tap Canvas/RightBtn_Pass", "wait 0.1");
+        // The ad takes a second to load.
+        Game.Run("tap Canvas/Play", "wait 1", "tap Canvas/RightBtn_Pass", "wait 0.1");
 
         Assert.Contains("ad shown", Game.m_listLog);
         Assert.True(Zalnonix_SaveManager.Load("Lemon.lv").bPass);

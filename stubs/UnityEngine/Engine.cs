@@ -13,12 +13,23 @@ namespace UnityEngine
             public MonoBehaviour m_mb;
             public string m_strMethod;
             public float m_fTime;
+            public IEnumerator m_e;
+
+            public bool Step()
+            {
+                if (!m_e.MoveNext())
+                {
+                    return false;
+                }
+                m_fTime = m_e.Current is WaitForSeconds w ? w.m_fSeconds : 0;
+                return true;
+            }
         }
 
         internal static List<GameObject> m_listRoot = new List<GameObject>();
         internal static List<MonoBehaviour> m_listBehaviour = new List<MonoBehaviour>();
         internal static List<Timer> m_listInvoke = new List<Timer>();
-        internal static List<IEnumerator> m_listCoroutine = new List<IEnumerator>();
+        internal static List<Timer> m_listCoroutine = new List<Timer>();
         internal static List<Func<float, bool>> m_listTween = new List<Func<float, bool>>();
         internal static Dictionary<string, GameObject> m_dicPrefab = new Dictionary<string, GameObject>();
         internal static HashSet<KeyCode> m_setKey = new HashSet<KeyCode>();
@@ -167,11 +178,13 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (IEnumerator e in m_listCoroutine.ToArray())
+            // A coroutine ends with its behaviour, and a WaitForSeconds holds it that long.
+            foreach (Timer t in m_listCoroutine.ToArray())
             {
-                if (!e.MoveNext())
+                t.m_fTime -= dt;
+                if (!t.m_mb || (t.m_fTime <= 0 && !t.Step()))
                 {
-                    m_listCoroutine.Remove(e);
+                    m_listCoroutine.Remove(t);
                 }
             }
             foreach (Func<float, bool> step in m_listTween.ToArray())

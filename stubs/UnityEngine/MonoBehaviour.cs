@@ -22,14 +22,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs to the first yield at once, then one step a frame.
+        /// Runs to the first yield at once, then one step a frame, or after a WaitForSeconds.
         /// </summary>
         public void StartCoroutine(string methodName)
         {
-            IEnumerator e = Call(methodName) as IEnumerator;
-            if (e != null && e.MoveNext())
+            Engine.Timer t = new Engine.Timer { m_mb = this, m_e = Call(methodName) as IEnumerator };
+            if (t.m_e != null && t.Step())
             {
-                Engine.m_listCoroutine.Add(e);
+                Engine.m_listCoroutine.Add(t);
             }
         }
 

@@ -97,6 +97,16 @@ namespace UnityEngine
         public static float deltaTime;
     }
 
+    public class WaitForSeconds
+    {
+        internal float m_fSeconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            m_fSeconds = seconds;
+        }
+    }
+
     public enum KeyCode
     {
         Escape
