@@ -156,7 +156,7 @@ public class Main_Liquid : MonoBehaviour {
     /// <summary>
     /// True once the level reaches half the full height; the top layer needs only this to advance.
     /// </summary>
-    public bool HasLiqiuid()
+    public bool HasLiquid()
     {
         if(m_mtMapping.GetFloat("_Value") >= m_maxLiquid * 0.5f)
         {

@@ -262,7 +262,7 @@ public class Main_MouldController : MonoBehaviour
         // Checks only the regions of the current layer.
         foreach(Transform tf in m_tfLiquidCollider.GetChild(m_iCurrentLiquidStep))
         {
-            if (!tf.GetComponent<Main_Liquid>().HasLiqiuid())
+            if (!tf.GetComponent<Main_Liquid>().HasLiquid())
             {
                 bRes = false;
                 break;
