@@ -152,29 +152,29 @@ public class Main_PanelStore : MonoBehaviour
         Main_GameManager._inst.ClearChildren(goCB.transform);
     }
 
-    bool m_bCanClickCollect = true;
+    bool m_bCanClickStore = true;
     public void OnStoreOpen()
     {
-        if (m_bCanClickCollect)
+        if (m_bCanClickStore)
         {
             ShowRef(false);
-            m_bCanClickCollect = false;
+            m_bCanClickStore = false;
             m_rt.DOAnchorPos(Vector2.zero, 0.5f).OnComplete(() =>
             {
-                m_bCanClickCollect = true;
+                m_bCanClickStore = true;
             });
         }
     }
 
     public void OnStoreResume()
     {
-        if (m_bCanClickCollect)
+        if (m_bCanClickStore)
         {
-            m_bCanClickCollect = false;
+            m_bCanClickStore = false;
             m_rt.DOAnchorPos(new Vector2(-Screen.width * 2, 0), 0.5f).OnComplete(() =>
             {
                 ShowRef(true);
-                m_bCanClickCollect = true;
+                m_bCanClickStore = true;
             });
         }
     }
