@@ -87,11 +87,11 @@ public class Zalnonix_SaveManager : MonoBehaviour
         string fileP = Application.persistentDataPath + "/";
         List<string> lis = new List<string>();
         int i;
-        DirectoryInfo direction = new DirectoryInfo(fileP);
+        DirectoryInfo directory = new DirectoryInfo(fileP);
         // GetFiles runs twice per pass; the result only holds names, not paths, filtered by
         // extension without the dot.
-        for (i = 0; i < (direction.GetFiles("*." + ex)).Length; i++)
-            lis.Add(direction.GetFiles("*." + ex)[i].Name);
+        for (i = 0; i < directory.GetFiles("*." + ex).Length; i++)
+            lis.Add(directory.GetFiles("*." + ex)[i].Name);
         return lis;
     }
     //获取数量
