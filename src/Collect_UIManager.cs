@@ -62,7 +62,6 @@ public class Collect_UIManager : MonoBehaviour
     }
     private void InitUI()
     {
-        int num = 0;
         Transform content_tf = GameObject.Find("Canvas/Scroll View/Viewport/Content").transform;
         List<LevelBean> listLevel = LevelManager._Inst.m_listLevel;
         for (int i = 0; i < listLevel.Count; i++)
@@ -79,11 +78,10 @@ public class Collect_UIManager : MonoBehaviour
                 // Finished levels grey both the frame and the product image.
                 if (data.bPass)
                 {
-                    Material m2 = Resources.Load<Material>("Materials/MtGray");
-                    go.GetComponent<Image>().material = m2;
-                    go.transform.Find("Product").GetComponent<Image>().material = m2;
+                    Material mt = Resources.Load<Material>("Materials/MtGray");
+                    go.GetComponent<Image>().material = mt;
+                    go.transform.Find("Product").GetComponent<Image>().material = mt;
                 }
-                num++;
             }
         }
     }

@@ -119,8 +119,7 @@ public class Main_Liquid : MonoBehaviour {
 
             Main_MouldController._inst.m_progress.value += fOffset;
 
-            Transform guide;
-            guide = Main_GameManager._inst.GetCurrentBottle();
+            Transform guide = Main_GameManager._inst.GetCurrentBottle();
             if(guide)
             {
                 guide.GetComponent<Main_ColorBottleController>().ClearGuideCounter();

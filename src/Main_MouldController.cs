@@ -66,8 +66,7 @@ public class Main_MouldController : MonoBehaviour
         {
             foreach(Transform tf in tfLayer)
             {
-                Color clRef = tf.GetComponent<MeshRenderer>().material.GetColor("_Color");
-                m_listColorRef.Add(clRef);
+                m_listColorRef.Add(tf.GetComponent<MeshRenderer>().material.GetColor("_Color"));
             }
         }
     }
@@ -83,8 +82,7 @@ public class Main_MouldController : MonoBehaviour
         {
             foreach (Transform tf in tfLayer)
             {
-                float max = tf.GetComponent<Main_Liquid>().GetMax();
-                val += max;
+                val += tf.GetComponent<Main_Liquid>().GetMax();
             }
         }
         if (m_progress)

@@ -117,8 +117,6 @@ public class Main_PanelCollect : MonoBehaviour
 
     void InitUI()
     {
-        int rows = 0;
-
         Transform tfContent = GameObject.Find("Canvas/Panel_Collect/Scroll View/Viewport/Content").transform;
         List<LevelBean> listLevel = LevelManager._Inst.m_listLevel;
         for (int i = 0; i < listLevel.Count; i++)
@@ -145,7 +143,6 @@ public class Main_PanelCollect : MonoBehaviour
                     go.transform.Find("Product").GetComponent<Image>().material = mt;
                 }
             }
-            rows++;
         }
     }
 }

@@ -16,8 +16,7 @@ public class Main_Tools : MonoBehaviour
         GameObject goMould = GameObject.Find("Containers/Mould");
         if (goMould)
         {
-            Transform tfTarget = goMould.transform.GetChild(0).Find("ToolsReminder").Find(name);
-            m_target = tfTarget;
+            m_target = goMould.transform.GetChild(0).Find("ToolsReminder").Find(name);
         }
 
         // Static events outlive this object, so they are removed again in OnDestroy.
